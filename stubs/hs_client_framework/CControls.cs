@@ -91,7 +91,7 @@ namespace hs_client_framework
     {
         public static CIconVector create(String _icon, int _width, int _height, Canvas _parent)
         {
-            CIconVector arg = new CIconVector() { Background = Brushes.WhiteSmoke };
+            CIconVector arg = new CIconVector() { Background = Brushes.LightGray };
             CTextData.place(arg, _parent, 0, 0, _width, _height);
             return arg;
         }
