@@ -66,14 +66,14 @@ namespace hs_client_framework
         internal const double cHeight = 50;
         Button myLeft = new Button() { Content = "<" };
         Button myRight = new Button() { Content = ">" };
-        TextBlock myText = new TextBlock() { TextAlignment = TextAlignment.Center, VerticalAlignment = VerticalAlignment.Center };
+        TextBlock myText = new TextBlock() { TextAlignment = TextAlignment.Center };
 
         public void run(Action _left, Action _right)
         {
             Width = ((Canvas)Parent).Width;
             Height = cHeight;
             CTextData.place(myLeft, this, 0, 0, cHeight, cHeight);
-            CTextData.place(myText, this, cHeight, cHeight / 3, Width - 2 * cHeight, cHeight);
+            CTextData.place(myText, this, cHeight, cHeight / 3, Width - 2 * cHeight, cHeight / 2);
             CTextData.place(myRight, this, Width - cHeight, 0, cHeight, cHeight);
             myLeft.Click += delegate { _left(); };
             myRight.Click += delegate { _right(); };
