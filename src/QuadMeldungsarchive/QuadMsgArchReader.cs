@@ -73,7 +73,10 @@ namespace hs_client_quad_meldungsarchive
                                 }
                                 break;
                             case ("archive"):
-                                Int32.TryParse(xml.GetAttribute("reload"), out myReloadTime);
+                                {
+                                    int reload;
+                                    if (Int32.TryParse(xml.GetAttribute("reload"), out reload) && reload > 0) myReloadTime = reload;
+                                }
                                 break;
                         }
                 }
