@@ -67,9 +67,9 @@ namespace hs_client_quad_meldungsarchive
                         {
                             case ("msgarchiv"):
                                 {
-                                    CMsgArchiv arg = new CMsgArchiv(this);
-                                    arg.onProjectData(xml);
-                                    archivList.Add(arg);
+                                    CMsgArchiv archiv = new CMsgArchiv(this);
+                                    archiv.onProjectData(xml);
+                                    archivList.Add(archiv);
                                 }
                                 break;
                             case ("archive"):
@@ -90,7 +90,7 @@ namespace hs_client_quad_meldungsarchive
         {
             display = _display;
             if (popupDetail != null) popupDetail.run();
-            foreach (CMsgArchiv arg in archivList) arg.checkReload();
+            foreach (CMsgArchiv archiv in archivList) archiv.checkReload();
 
 
             reloadTimer = new System.Timers.Timer(myReloadTime * 1000);
@@ -104,9 +104,9 @@ namespace hs_client_quad_meldungsarchive
         {
             try
             {
-                foreach (CMsgArchiv arg in archivList)
+                foreach (CMsgArchiv archiv in archivList)
                 {
-                    arg.checkReload();
+                    archiv.checkReload();
                 }
             }
             catch (Exception exc)
@@ -129,7 +129,7 @@ namespace hs_client_quad_meldungsarchive
             {
                 try
                 {
-                    foreach (CMsgArchiv arg in archivList) arg.checkReload();
+                    foreach (CMsgArchiv archiv in archivList) archiv.checkReload();
                 }
                 catch (Exception exc)
                 {
@@ -151,7 +151,7 @@ namespace hs_client_quad_meldungsarchive
                     listeFull.show(display, true, null, true,true);
                 }
 
-                foreach (CMsgArchiv arg in archivList) arg.myTopPos = 0;
+                foreach (CMsgArchiv archiv in archivList) archiv.myTopPos = 0;
                 refreshList();
             }
             catch (Exception exc)
@@ -207,10 +207,10 @@ namespace hs_client_quad_meldungsarchive
             {
                 if (popupDetail != null)
                 {
-                    CMsgItem arg = archivList[myAktChannelPos].getItemByPos(_clickLine);
-                    if (arg != null)
+                    CMsgItem item = archivList[myAktChannelPos].getItemByPos(_clickLine);
+                    if (item != null)
                     {
-                        popupDetail.onStart(display, arg.myPubDate.ToString(), arg.myTitle);
+                        popupDetail.onStart(display, item.myPubDate.ToString(), item.myTitle);
 
                     }
                 }
@@ -230,10 +230,10 @@ namespace hs_client_quad_meldungsarchive
             {
                 if (popupDetail != null)
                 {
-                    CMsgItem arg = archivList[myAktChannelPos].getItemByPos(_clickLine);
-                    if (arg != null)
+                    CMsgItem item = archivList[myAktChannelPos].getItemByPos(_clickLine);
+                    if (item != null)
                     {
-                        popupDetail.onStart(display, arg.myPubDate.ToString(), arg.myTitle);
+                        popupDetail.onStart(display, item.myPubDate.ToString(), item.myTitle);
                     }
                 }
             }
@@ -704,11 +704,11 @@ namespace hs_client_quad_meldungsarchive
                 {
                     foreach (CMsgItem item in myItemList)
                     {
-                        CListeDataItem arg = new CListeDataItem();
-                        arg.myText1 = item.myPubDate.ToString();
-                        arg.myText2 = item.myTitle;
-                        arg.myIcon = myIcon;
-                        retList.Add(arg);
+                        CListeDataItem dataItem = new CListeDataItem();
+                        dataItem.myText1 = item.myPubDate.ToString();
+                        dataItem.myText2 = item.myTitle;
+                        dataItem.myIcon = myIcon;
+                        retList.Add(dataItem);
                     }
                 }
             }
