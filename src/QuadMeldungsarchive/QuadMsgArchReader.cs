@@ -93,14 +93,14 @@ namespace hs_client_quad_meldungsarchive
             foreach (CMsgArchiv archiv in archivList) archiv.checkReload();
 
 
-            reloadTimer = new System.Timers.Timer(myReloadTime * 1000);
+            reloadTimer = new Timer(myReloadTime * 1000);
             reloadTimer.AutoReset = false;
-            reloadTimer.Elapsed += new System.Timers.ElapsedEventHandler(onTimerElapsed);
+            reloadTimer.Elapsed += new ElapsedEventHandler(onTimerElapsed);
             reloadTimer.Start();
         }
 
         Timer reloadTimer = null;
-        void onTimerElapsed(Object source, System.Timers.ElapsedEventArgs e)
+        void onTimerElapsed(Object source, ElapsedEventArgs e)
         {
             try
             {
@@ -390,8 +390,7 @@ namespace hs_client_quad_meldungsarchive
                                 myHeaderData = new CTextData(_xml);
                                 break;
                             case ("body"):
-                                CTextData body = new CTextData(_xml);
-                                myBodyListData.Add(body);
+                                myBodyListData.Add(new CTextData(_xml));
                                 break;
                         }
                 }
@@ -416,8 +415,8 @@ namespace hs_client_quad_meldungsarchive
                     CQuadEnvironment._item.mainCanvas.Children.Add(this);
                 }
 
-                Double zeroX = Canvas.GetLeft((Canvas)_quad.Parent) + ((double)(_quad.Width - myWidth)) / 2.0;
-                Double zeroY = Canvas.GetTop((Canvas)_quad.Parent) + ((double)(_quad.Height - myHeight)) / 2.0;
+                Double zeroX = Canvas.GetLeft((Canvas)_quad.Parent) + (_quad.Width - myWidth) / 2.0;
+                Double zeroY = Canvas.GetTop((Canvas)_quad.Parent) + (_quad.Height - myHeight) / 2.0;
                 baseCanvas.SetValue(Canvas.TopProperty, zeroY);
                 baseCanvas.SetValue(Canvas.LeftProperty, zeroX);
 
@@ -480,7 +479,7 @@ namespace hs_client_quad_meldungsarchive
 
             topBodyPos = 0;
             scrollTo();
-            this.Visibility = System.Windows.Visibility.Visible;
+            this.Visibility = Visibility.Visible;
          
         }
 
